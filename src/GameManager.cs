@@ -735,13 +735,14 @@ public class GameManager : MonoBehaviour
                 break;
 
             case 3:
-                // From this level on, meeting both listed goals gives three stars. Otherwise the
-                // stored best of three or two is kept, and failing that one star is given.
+                // From this level on, as on levels 1 and 2, meeting both listed goals gives three
+                // stars and meeting one gives two, unless three are stored. Otherwise the stored
+                // best of three or two is kept, and failing that one star is given.
                 if (headShots >= 4 && remainingTime >= 0)
                 {
                     SetThreeStars();
                 }
-                else if (headShots >= 4 && remainingTime >= 0)
+                else if (headShots >= 4 || remainingTime >= 0)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -778,7 +779,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (player.hitPoints >= 55 && remainingTime >= 0)
+                else if (player.hitPoints >= 55 || remainingTime >= 0)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -815,7 +816,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (player.hitPoints >= 50 && headShots >=4)
+                else if (player.hitPoints >= 50 || headShots >=4)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -852,7 +853,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (player.hitPoints >= 60 && headShots >= 4)
+                else if (player.hitPoints >= 60 || headShots >= 4)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -889,7 +890,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (player.hitPoints >= 60 && remainingTime >= 0)
+                else if (player.hitPoints >= 60 || remainingTime >= 0)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -926,7 +927,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (player.hitPoints >= 60 && headShots >= 5)
+                else if (player.hitPoints >= 60 || headShots >= 5)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -963,7 +964,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (remainingTime >= 0 && headShots >= 5)
+                else if (remainingTime >= 0 || headShots >= 5)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1000,7 +1001,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (player.hitPoints >= 60 && headShots >= 5)
+                else if (player.hitPoints >= 60 || headShots >= 5)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1037,7 +1038,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (player.hitPoints >= 40 && remainingTime >= 0)
+                else if (player.hitPoints >= 40 || remainingTime >= 0)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1074,7 +1075,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (headShots >= 5 && remainingTime >= 0)
+                else if (headShots >= 5 || remainingTime >= 0)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1111,7 +1112,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (player.hitPoints >= 40 && remainingTime >= 0)
+                else if (player.hitPoints >= 40 || remainingTime >= 0)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1148,7 +1149,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (player.hitPoints >= 40 && remainingTime >= 0)
+                else if (player.hitPoints >= 40 || remainingTime >= 0)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1185,7 +1186,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (headShots >= 5 && remainingTime >= 0)
+                else if (headShots >= 5 || remainingTime >= 0)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1222,7 +1223,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (player.hitPoints >= 40 && remainingTime >= 0)
+                else if (player.hitPoints >= 40 || remainingTime >= 0)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1259,7 +1260,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (player.hitPoints >= 35 && headShots >=5)
+                else if (player.hitPoints >= 35 || headShots >=5)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1296,7 +1297,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (remainingTime >= 0 && headShots >=5)
+                else if (remainingTime >= 0 || headShots >=5)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1333,7 +1334,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (remainingTime >= 0 && player.hitPoints >= 30)
+                else if (remainingTime >= 0 || player.hitPoints >= 30)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1370,7 +1371,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (remainingTime >= 0 && headShots >= 4)
+                else if (remainingTime >= 0 || headShots >= 4)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1407,7 +1408,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (remainingTime >= 0 && headShots >= 5)
+                else if (remainingTime >= 0 || headShots >= 5)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1444,7 +1445,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (remainingTime >= 0 && player.hitPoints >= 30)
+                else if (remainingTime >= 0 || player.hitPoints >= 30)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1481,7 +1482,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (remainingTime >= 0 && headShots >= 6)
+                else if (remainingTime >= 0 || headShots >= 6)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1518,7 +1519,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (remainingTime >= 0 && player.hitPoints >= 30)
+                else if (remainingTime >= 0 || player.hitPoints >= 30)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1555,7 +1556,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (remainingTime >= 0 && headShots >= 6)
+                else if (remainingTime >= 0 || headShots >= 6)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1592,7 +1593,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (remainingTime >= 0 && player.hitPoints >= 30)
+                else if (remainingTime >= 0 || player.hitPoints >= 30)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1629,7 +1630,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (remainingTime >= 0 && headShots >= 7)
+                else if (remainingTime >= 0 || headShots >= 7)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1666,7 +1667,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (remainingTime >= 0 && player.hitPoints >= 20)
+                else if (remainingTime >= 0 || player.hitPoints >= 20)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1703,7 +1704,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if(remainingTime >= 0 && headShots >= 8)
+                else if(remainingTime >= 0 || headShots >= 8)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
@@ -1740,7 +1741,7 @@ public class GameManager : MonoBehaviour
                 {
                     SetThreeStars();
                 }
-                else if (remainingTime >= 0 && player.hitPoints >= 20)
+                else if (remainingTime >= 0 || player.hitPoints >= 20)
                 {
                     if (PlayerPrefs.GetInt("LEVEL-" + PlayerPrefs.GetInt("SELECTEDLEVELINDEX") + "STAR").Equals(3))
                     {
